@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PlayerLook : MonoBehaviour
+{
+
+
+    void Start() {}
+
+    void Update() {}
+}
