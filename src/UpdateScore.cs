@@ -2,16 +2,16 @@ using UnityEngine;
 using UnityEngine.UI;
 public class UpdateScore : MonoBehaviour
 {
-    public PlayerMovement playerMovement;
+    public PlayerManager playerMovement;
     public Text text;
 
     void Start()
     {
-        text.text = "Score: " + playerMovement.score;
+        text.text = "Score: " + playerMovement.currentScore;
     }
 
     void Update()
     {
-        text.text = "Score: " + playerMovement.score;
+        text.text = "Score: " + playerMovement.currentScore;
     }
 }

@@ -1,0 +1,301 @@
+// A stand-in for the Unity engine: box physics. Every collider is an axis-aligned box around its
+// object's position; bodies fall, get pushed and sweep their path; triggers and collisions send messages.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+    public struct RaycastHit
+    {
+        public Vector3 point;
+        public Collider collider;
+    }
+
+    public class Collision
+    {
+        public Collider collider;
+        public GameObject gameObject;
+        public Transform transform => gameObject.transform;
+    }
+
+    public abstract class Collider : Component
+    {
+        public bool isTrigger;
+        public bool enabled = true;
+        internal abstract Vector3 Size { get; }
+        public Bounds bounds => new Bounds(transform.position, Size);
+        internal Rigidbody Body => GetComponentInParent<Rigidbody>();
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 size = Vector3.one;
+        internal override Vector3 Size => size;
+    }
+
+    public class SphereCollider : Collider
+    {
+        public float radius = .5f;
+        internal override Vector3 Size => Vector3.one * radius * 2;
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public float radius = .5f, height = 2;
+        internal override Vector3 Size => new Vector3(radius * 2, MathF.Max(height, radius * 2), radius * 2);
+    }
+
+    public class CharacterController : Collider
+    {
+        public float radius = .5f, height = 2;
+        [NonSerialized] Vector3 moved;
+        internal override Vector3 Size => new Vector3(radius * 2, MathF.Max(height, radius * 2), radius * 2);
+        public Vector3 velocity { get; private set; }
+
+        public void Move(Vector3 motion)
+        {
+            transform.position += motion;
+            moved += motion;
+        }
+
+        internal override void Tick(float dt)
+        {
+            velocity = dt > 0 ? moved / dt : Vector3.zero;
+            moved = Vector3.zero;
+        }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public bool isKinematic;
+        public bool useGravity = true;
+        [NonSerialized] internal Vector3 force;
+
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            if (isKinematic)
+            {
+                return;
+            }
+            if (mode == ForceMode.Impulse || mode == ForceMode.VelocityChange)
+            {
+                velocity += force;
+            }
+            else
+            {
+                this.force += force;
+            }
+        }
+    }
+
+    public class CharacterJoint : Component { }
+
+    public static class LayerMask
+    {
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Room", "Enemy", "DeadEnemy", "Nail", "Player" };
+        public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
+    }
+
+    public static class Physics
+    {
+        const int DefaultLayers = ~(1 << 2);
+        internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+
+        // The project's layer matrix: the Player layer does not meet itself.
+        static bool Meet(Collider a, Collider b) => !(a.gameObject.layer == 12 && b.gameObject.layer == 12);
+
+        static List<Collider> Colliders() => Host.Live<Collider>().Where(c => c.enabled).ToList();
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultLayers)
+        {
+            hitInfo = default;
+            float best = maxDistance;
+            Vector3 dir = direction.normalized;
+            foreach (Collider c in Colliders())
+            {
+                Bounds b = c.bounds;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0 || dir.sqrMagnitude == 0 || Inside(origin, b.center, b.extents, 0))
+                {
+                    continue;
+                }
+                if (Enter(origin - b.center, dir, b.extents, out float t, out _) && t <= best)
+                {
+                    best = t;
+                    hitInfo = new RaycastHit { point = origin + dir * t, collider = c };
+                }
+            }
+            return hitInfo.collider != null;
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask = DefaultLayers) =>
+            Raycast(origin, direction, out _, maxDistance, layerMask);
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity) =>
+            Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = DefaultLayers) =>
+            Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && Near(c.bounds, position, radius)).ToArray();
+
+        static bool Near(Bounds b, Vector3 p, float r)
+        {
+            Vector3 d = Vector3.zero;
+            for (int i = 0; i < 3; i++)
+            {
+                d[i] = MathF.Max(MathF.Abs(p[i] - b.center[i]) - b.extents[i], 0);
+            }
+            return d.sqrMagnitude <= r * r;
+        }
+
+        static bool Inside(Vector3 p, Vector3 center, Vector3 extents, float margin)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                if (MathF.Abs(p[i] - center[i]) > extents[i] + margin)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        // Where a ray from o (relative to a box's centre) enters the box of these extents.
+        static bool Enter(Vector3 o, Vector3 d, Vector3 e, out float enter, out int axis)
+        {
+            enter = float.NegativeInfinity;
+            axis = 0;
+            float exit = float.PositiveInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                if (d[i] == 0)
+                {
+                    if (MathF.Abs(o[i]) > e[i])
+                    {
+                        return false;
+                    }
+                    continue;
+                }
+                float t1 = (-e[i] - o[i]) / d[i], t2 = (e[i] - o[i]) / d[i];
+                if (MathF.Min(t1, t2) > enter)
+                {
+                    enter = MathF.Min(t1, t2);
+                    axis = i;
+                }
+                exit = MathF.Min(exit, MathF.Max(t1, t2));
+            }
+            return enter >= 0 && enter <= exit;
+        }
+
+        internal static void Step(float dt)
+        {
+            List<Collider> all = Colliders();
+            foreach (Rigidbody body in Host.Live<Rigidbody>().Where(r => !r.isKinematic).ToList())
+            {
+                if (!body)
+                {
+                    continue;
+                }
+                if (body.useGravity)
+                {
+                    body.velocity += gravity * dt;
+                }
+                body.velocity += body.force * dt;
+                body.force = Vector3.zero;
+                Move(body, body.velocity * dt, all);
+            }
+
+            // Trigger and collision messages for the pairs that overlap after the move.
+            all = Colliders();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < all.Count; i++)
+            {
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    Collider a = all[i], b = all[j];
+                    Rigidbody ra = a.Body, rb = b.Body;
+                    if (!Meet(a, b) || ra != null && ra == rb)
+                    {
+                        continue;
+                    }
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    bool moving = a is CharacterController || b is CharacterController || ra != null && !ra.isKinematic || rb != null && !rb.isKinematic;
+                    if ((trigger || moving) && Overlap(a.bounds, b.bounds, trigger ? 0 : 1e-3f))
+                    {
+                        now.Add((a, b));
+                    }
+                }
+            }
+            foreach (var (a, b) in now)
+            {
+                bool fresh = !contacts.Contains((a, b));
+                if (a.isTrigger || b.isTrigger)
+                {
+                    Message(a, fresh ? "OnTriggerEnter" : "OnTriggerStay", b);
+                    Message(b, fresh ? "OnTriggerEnter" : "OnTriggerStay", a);
+                }
+                else if (fresh)
+                {
+                    Message(a, "OnCollisionEnter", new Collision { collider = b, gameObject = b.Body?.gameObject ?? b.gameObject });
+                    Message(b, "OnCollisionEnter", new Collision { collider = a, gameObject = a.Body?.gameObject ?? a.gameObject });
+                }
+            }
+            contacts.Clear();
+            contacts.UnionWith(now);
+        }
+
+        static bool Overlap(Bounds a, Bounds b, float margin) => Inside(a.center, b.center, a.extents + b.extents, margin);
+
+        // Messages go to the collider's object and to its rigidbody's object.
+        static void Message(Collider c, string method, object arg)
+        {
+            if (!c)
+            {
+                return;
+            }
+            Host.Send(c.gameObject, method, arg);
+            Rigidbody body = c.Body;
+            if (body != null && body.gameObject != c.gameObject)
+            {
+                Host.Send(body.gameObject, method, arg);
+            }
+        }
+
+        // Sweeps the body's solid colliders along the motion and stops it at the first one it meets.
+        static void Move(Rigidbody body, Vector3 motion, List<Collider> all)
+        {
+            List<Collider> own = all.Where(c => !c.isTrigger && c.Body == body).ToList();
+            float first = 1;
+            int hitAxis = -1;
+            foreach (Collider mover in own)
+            {
+                Bounds m = mover.bounds;
+                foreach (Collider other in all)
+                {
+                    if (other.isTrigger || other.Body == body || !Meet(mover, other))
+                    {
+                        continue;
+                    }
+                    Bounds o = other.bounds;
+                    Vector3 e = m.extents + o.extents;
+                    if (!Overlap(m, o, -1e-4f) && Enter(m.center - o.center, motion, e, out float t, out int axis) && t < first)
+                    {
+                        first = t;
+                        hitAxis = axis;
+                    }
+                }
+            }
+            body.transform.position += motion * first;
+            if (hitAxis >= 0)
+            {
+                Vector3 v = body.velocity;
+                v[hitAxis] = 0;
+                body.velocity = v;
+            }
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts from the example level loaded afresh and runs it as Unity would, frame by frame.
+public abstract class Play
+{
+    protected PlayerManager player;
+
+    // Loads the example level with the test's own objects built into the scene, then runs one frame.
+    protected PlayerManager Load(Action extra = null)
+    {
+        Time.timeScale = 1;
+        Cursor.lockState = CursorLockMode.None;
+        PlayerPrefs.DeleteAll();
+        Application.dataPath = Directory.CreateTempSubdirectory().FullName;
+        Host.quit = false;
+        Host.Register(0, () => { Level.Build(); extra?.Invoke(); });
+        Host.Register(1, Level.Build);
+        Host.Load(0);
+        Run(1);
+        return player = Find<PlayerManager>();
+    }
+
+    protected static void Run(int frames, params KeyCode[] held)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            Host.Step(.02f, held);
+        }
+    }
+
+    protected static void Run(float seconds, params KeyCode[] held) => Run((int)Math.Round(seconds / .02f), held);
+    protected static void Near(Vector3 expected, Vector3 actual, float tolerance = .02f) =>
+        Assert.True(Vector3.Distance(expected, actual) <= tolerance, actual + " is not near " + expected);
+    protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+    protected static GameObject PlayerPrefab => Find<StartPos>().Get<GameObject>("playerPrefab");
+    protected string Shown(string field) => player.Get<UnityEngine.UI.Text>(field).text;
+    protected static List<string> Texts(params string[] texts) => new List<string>(texts);
+
+    // An enemy with one box and no weak spot, as a level places one.
+    protected static EnemyManager Dummy(Vector3 at, string tag = "Enemy")
+    {
+        var g = Level.Obj("Dummy", null, at, 9);
+        g.tag = tag;
+        Level.Box(g, new Vector3(1, 2, 1));
+        return Level.Add<EnemyManager>(g, "anim", Level.Add<Animator>(g), "deathParticle", Level.Prefab("DeathParticle"),
+            "rigid", Level.Add<Rigidbody>(g, "isKinematic", true));
+    }
+}
