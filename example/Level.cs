@@ -73,7 +73,7 @@ public static class Level
             "noteBar", noteBar, "notePanel", notePanel, "scoreText", Label("ScoreText", notePanel.transform), "noteText", Label("NoteText", notePanel.transform),
             "anim", anim, "hurtBorderImage", hurtBorder, "camera", cam, "control", control, "guns", guns, "allGuns", allGuns.ToList(),
             "playerSound", Add<AudioSource>(p), "meleeDamage", 25f);
-        Add<MeleeSendBack>(melee, "manager", manager);
+        manager.Set("meleeCollider", Add<MeleeSendBack>(melee, "manager", manager));
         Add<PlayerMovementController>(p, "playerTransform", p.transform, "controller", control, "jumpForce", 7f, "speed", 8f, "manager", manager,
             "slamPrefab", Prefab("Slam"), "anim", anim, "feetPos", Obj("Feet", p.transform, new Vector3(0, -1, 0), 12).transform,
             "footSounds", Add<AudioSource>(p), "slamSound", Sound(), "jumpSound", Sound(), "landingSound", Sound(), "footStepSound", Sound());

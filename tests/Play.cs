@@ -40,7 +40,17 @@ public abstract class Play
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
     protected static GameObject PlayerPrefab => Find<StartPos>().Get<GameObject>("playerPrefab");
     protected string Shown(string field) => player.Get<UnityEngine.UI.Text>(field).text;
+    protected float Bar(string field) => player.Get<UnityEngine.UI.Image>(field).fillAmount;
+    protected Transform Camera => player.Get<GameObject>("camera").transform;
     protected static List<string> Texts(params string[] texts) => new List<string>(texts);
+
+    // An enemy's homing shot, as a shooter fires one.
+    protected static HomingShot Shot(Vector3 at, float speed = 5)
+    {
+        var g = Level.Obj("HomingShot", null, at, 9);
+        Level.Add<SphereCollider>(g, "radius", .2f, "isTrigger", true);
+        return Level.Add<HomingShot>(g, "speed", speed, "explosionPrefab", Level.Prefab("Explosion"));
+    }
 
     // An enemy with one box and no weak spot, as a level places one.
     protected static EnemyManager Dummy(Vector3 at, string tag = "Enemy")
