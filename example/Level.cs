@@ -98,11 +98,15 @@ public static class Level
         var trail = Prefab("Trail");
         Add<LineRendererShot>(trail, "line", Add<LineRenderer>(trail, "startWidth", .1f, "endWidth", .1f));
         Add<Gun>(g, "ID", 0, "damage", 20f, "fireRate", .4f, "cannonEnd", end.transform, "shotPrefab", trail, "gunSource", Add<AudioSource>(g), "gunSound", Sound());
+        Add<coinToss>(g, "coinPrefab", Coin());
+        return g;
+    }
 
+    public static Coin Coin()
+    {
         var coin = Prefab("Coin", 12);
         Add<SphereCollider>(coin, "radius", .2f, "isTrigger", true);
-        Add<coinToss>(g, "coinPrefab", Add<Coin>(coin, "rigidbody", Add<Rigidbody>(coin), "source", Add<AudioSource>(coin), "landingNoise", Sound()));
-        return g;
+        return Add<Coin>(coin, "rigidbody", Add<Rigidbody>(coin), "source", Add<AudioSource>(coin), "landingNoise", Sound());
     }
 
     public static GameObject Shotgun(Transform parent)

@@ -52,6 +52,40 @@ public abstract class Play
         return Level.Add<HomingShot>(g, "speed", speed, "explosionPrefab", Level.Prefab("Explosion"));
     }
 
+    // A nailgun under the player's camera, first of its guns: a burst on the right button, or magnets.
+    protected static Gun Nailgun(bool magnets = false)
+    {
+        var manager = PlayerPrefab.GetComponent<PlayerManager>();
+        var g = Level.Obj("Nailgun", manager.Get<GameObject>("camera").transform, new Vector3(.3f, -.3f, .5f), 12);
+        var end = Level.Obj("CannonEnd", g.transform, new Vector3(0, 0, .3f), 12).transform;
+        var nail = Level.Prefab("Nail", 12);
+        Level.Add<Rigidbody>(nail);
+        Level.Add<BoxCollider>(nail, "size", new Vector3(.05f, .05f, .3f));
+        Level.Add<Nail>(nail, "damage", 1f, "pullForce", 5f);
+        var gun = Level.Add<Gun>(g, "ID", 2, "fireRate", .1f, "cannonEnd", end, "shotPrefab", nail, "shotForce", 80f, "gunSource", Level.Add<AudioSource>(g));
+        if (magnets)
+        {
+            var magnet = Level.Prefab("Magnet");
+            Level.Add<Magnet>(magnet, "NailTarget", Level.Obj("NailTarget", magnet.transform).transform);
+            Level.Add<MagnetShot>(g, "prefabMagnet", magnet, "cannonEnd", end);
+        }
+        else
+        {
+            var flash = Level.Prefab("MuzzleFlash");
+            Level.Add<SelfDestruct>(flash, "destroyDelay", .1f);
+            Level.Add<OverHeatBurst>(g, "nailPrefab", nail, "cannonEnd", end, "MuzzleFlash", flash, "gunScript", gun);
+        }
+        manager.guns.Insert(0, g);
+        return gun;
+    }
+
+    protected static GameObject Wall(string name, Vector3 at, Vector3 size, int layer = 0)
+    {
+        var g = Level.Obj(name, null, at, layer);
+        Level.Box(g, size);
+        return g;
+    }
+
     // An enemy with one box and no weak spot, as a level places one.
     protected static EnemyManager Dummy(Vector3 at, string tag = "Enemy")
     {
