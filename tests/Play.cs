@@ -45,12 +45,15 @@ public abstract class Play
     protected static List<string> Texts(params string[] texts) => new List<string>(texts);
 
     // An enemy's homing shot, as a shooter fires one.
-    protected static HomingShot Shot(Vector3 at, float speed = 5)
+    protected static GameObject ShotPrefab()
     {
-        var g = Level.Obj("HomingShot", null, at, 9);
-        Level.Add<SphereCollider>(g, "radius", .2f, "isTrigger", true);
-        return Level.Add<HomingShot>(g, "speed", speed, "explosionPrefab", Level.Prefab("Explosion"));
+        var g = Level.Prefab("HomingShot", 9);
+        Level.Add<SphereCollider>(g, "radius", .3f, "isTrigger", true);
+        Level.Add<HomingShot>(g, "speed", 5f, "explosionPrefab", Level.Prefab("Explosion"));
+        return g;
     }
+
+    protected static HomingShot Shot(Vector3 at) => UnityEngine.Object.Instantiate(ShotPrefab(), at, Quaternion.identity).GetComponent<HomingShot>();
 
     // A nailgun under the player's camera, first of its guns: a burst on the right button, or magnets.
     protected static Gun Nailgun(bool magnets = false)
@@ -86,13 +89,32 @@ public abstract class Play
         return g;
     }
 
-    // An enemy with one box and no weak spot, as a level places one.
-    protected static EnemyManager Dummy(Vector3 at, string tag = "Enemy")
+    // An enemy with one box and no weak spot, as a level places one; also the base of a shooter or a face.
+    protected static EnemyManager Dummy(Vector3 at, string name = "Dummy")
     {
-        var g = Level.Obj("Dummy", null, at, 9);
-        g.tag = tag;
+        var g = Level.Obj(name, null, at, 9);
+        g.tag = "Enemy";
         Level.Box(g, new Vector3(1, 2, 1));
         return Level.Add<EnemyManager>(g, "anim", Level.Add<Animator>(g), "deathParticle", Level.Prefab("DeathParticle"),
-            "rigid", Level.Add<Rigidbody>(g, "isKinematic", true));
+            "rigid", Level.Add<Rigidbody>(g, "isKinematic", true, "useGravity", false));
+    }
+
+    protected static ShooterBehaviour Shooter(Vector3 at)
+    {
+        var manager = Dummy(at, "Shooter");
+        return Level.Add<ShooterBehaviour>(manager.gameObject, "shootPrefab", ShotPrefab(), "manager", manager, "anim", manager.Get<Animator>("anim"),
+            "shootStart", Level.Obj("ShootStart", manager.transform, new Vector3(0, 0, .8f), 9).transform);
+    }
+
+    protected static MalicousFaceBehaviour Face(Vector3 at, float yaw)
+    {
+        var manager = Dummy(at, "Malicious Face");
+        manager.tag = "Untagged";
+        manager.transform.rotation = Quaternion.Euler(0, yaw, 0);
+        var line = Level.Add<LineRenderer>(manager.gameObject);
+        line.positionCount = 2;
+        return Level.Add<MalicousFaceBehaviour>(manager.gameObject, "projectilePrefab", ShotPrefab(), "explosionPrefab", Level.Prefab("Explosion"),
+            "lineRenderer", line, "chargeShot", Level.Prefab("Charge"), "mouth", Level.Obj("Mouth", manager.transform, Vector3.forward, 9),
+            "rigid", manager.Get<Rigidbody>("rigid"), "manager", manager, "anim", manager.Get<Animator>("anim"));
     }
 }
