@@ -235,8 +235,13 @@ namespace UnityEngine
                 bool fresh = !contacts.Contains((a, b));
                 if (a.isTrigger || b.isTrigger)
                 {
-                    Message(a, fresh ? "OnTriggerEnter" : "OnTriggerStay", b);
-                    Message(b, fresh ? "OnTriggerEnter" : "OnTriggerStay", a);
+                    if (fresh)
+                    {
+                        Message(a, "OnTriggerEnter", b);
+                        Message(b, "OnTriggerEnter", a);
+                    }
+                    Message(a, "OnTriggerStay", b);
+                    Message(b, "OnTriggerStay", a);
                 }
                 else if (fresh)
                 {
