@@ -42,6 +42,7 @@ public abstract class Play
     protected string Shown(string field) => player.Get<UnityEngine.UI.Text>(field).text;
     protected float Bar(string field) => player.Get<UnityEngine.UI.Image>(field).fillAmount;
     protected Transform Camera => player.Get<GameObject>("camera").transform;
+    protected static T Make<T>(string name, params object[] fields) where T : Component, new() => Level.Add<T>(Level.Obj(name), fields);
     protected static List<string> Texts(params string[] texts) => new List<string>(texts);
 
     // An enemy's homing shot, as a shooter fires one.
