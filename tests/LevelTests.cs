@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class LevelTests : Play
@@ -111,11 +112,11 @@ public class LevelTests : Play
         Run(1);
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("\"z\": 20", File.ReadAllText(Application.dataPath + "/playerSave.txt"));
-        Assert.Equal(new[] { "A", "S", "S" }, new[] { "styleNote", "timeNote", "killNote" }.Select(n => screen.Get<UnityEngine.UI.Text>(n).text));
-        Assert.Equal("Total : +680", screen.Get<UnityEngine.UI.Text>("moneyGained").text);
+        Assert.Equal(new[] { "A", "S", "S" }, new[] { "styleNote", "timeNote", "killNote" }.Select(n => screen.Get<Text>(n).text));
+        Assert.Equal("Total : +680", screen.Get<Text>("moneyGained").text);
         Assert.Equal(680, PlayerPrefs.GetFloat("Points"));
         Assert.Equal(680, PlayerPrefs.GetFloat("TotalPoints"));
-        Assert.Equal("40", screen.Get<UnityEngine.UI.Text>("styleText").text);
+        Assert.Equal("40", screen.Get<Text>("styleText").text);
         Assert.Null(Find<EndOfLevelArea>());
     }
 
@@ -131,7 +132,7 @@ public class LevelTests : Play
         player.killNumber = kills;
         var screen = Find<EndLevelScreen>();
         screen.AddMoney();
-        Assert.Equal(new[] { style, timeNote, killNote }, new[] { "styleNote", "timeNote", "killNote" }.Select(n => screen.Get<UnityEngine.UI.Text>(n).text));
+        Assert.Equal(new[] { style, timeNote, killNote }, new[] { "styleNote", "timeNote", "killNote" }.Select(n => screen.Get<Text>(n).text));
         Assert.Equal(points, PlayerPrefs.GetFloat("Points"));
     }
 
@@ -155,7 +156,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void SceneChangesRemoveThePlayerForSceneZeroAndResetItForAnother()
+    public void SceneChangesRemoveThePlayerForSceneZeroResetItForAnotherAndTheTriggerLoadsItsScene()
     {
         SceneChanger changer = null;
         Load(() => changer = Level.Add<SceneChanger>(Level.Obj("Changer"), "toload", 1));
@@ -170,17 +171,7 @@ public class LevelTests : Play
         Assert.Equal(100, player.hp);
         Run(1);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
-    }
-
-    [Fact]
-    public void SceneTriggerLoadsItsScene()
-    {
-        Load(() =>
-        {
-            var door = Level.Obj("Exit", null, new Vector3(0, 1, 2));
-            Level.Box(door, Vector3.one, true);
-            Level.Add<SceneChanger>(door, "toload", 1);
-        });
+        Load(() => Level.Box(Level.Add<SceneChanger>(Level.Obj("Exit", null, new Vector3(0, 1, 2)), "toload", 1).gameObject, Vector3.one, true));
         Run(.2f, KeyCode.W);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
     }

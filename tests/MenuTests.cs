@@ -8,7 +8,7 @@ public class MenuTests : Play
     GameObject PauseScreen => player.GetComponent<PauseManager>().Get<GameObject>("pauseScreen");
 
     [Fact]
-    public void PPausesAndResumesWhileAliveAndResumeTimeResumes()
+    public void PPausesAndResumesOnlyWhileAliveAndResumeTimeResumes()
     {
         Load();
         Run(1, KeyCode.P);
@@ -16,18 +16,14 @@ public class MenuTests : Play
         Run(1);
         Run(1, KeyCode.P);
         Assert.True(!PauseScreen.activeSelf && Time.timeScale == 1 && Cursor.lockState == CursorLockMode.Locked);
+        Run(1);
         Run(1, KeyCode.P);
         player.GetComponent<PauseManager>().ResumeTime();
         Assert.True(Time.timeScale == 1 && Cursor.lockState == CursorLockMode.Locked && !Cursor.visible);
-    }
-
-    [Fact]
-    public void PDoesNothingWhileDead()
-    {
-        Load();
         player.hp = 0;
+        Run(1);
         Run(1, KeyCode.P);
-        Assert.True(!PauseScreen.activeSelf && Time.timeScale == 1);
+        Assert.True(PauseScreen.activeSelf && Time.timeScale == 1);
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -39,8 +40,8 @@ public abstract class Play
         Assert.True(Vector3.Distance(expected, actual) <= tolerance, actual + " is not near " + expected);
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
     protected static GameObject PlayerPrefab => Find<StartPos>().Get<GameObject>("playerPrefab");
-    protected string Shown(string field) => player.Get<UnityEngine.UI.Text>(field).text;
-    protected float Bar(string field) => player.Get<UnityEngine.UI.Image>(field).fillAmount;
+    protected string Shown(string field) => player.Get<Text>(field).text;
+    protected float Bar(string field) => player.Get<Image>(field).fillAmount;
     protected Transform Camera => player.Get<GameObject>("camera").transform;
     protected static T Make<T>(string name, params object[] fields) where T : Component, new() => Level.Add<T>(Level.Obj(name), fields);
     protected static List<string> Texts(params string[] texts) => new List<string>(texts);

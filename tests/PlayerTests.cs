@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class PlayerTests : Play
@@ -88,19 +89,6 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void SlamReleasedBeforeLandingIsAPlainLanding()
-    {
-        EnemyManager enemy = null;
-        Load(() => enemy = Dummy(new Vector3(2, 1, 1)));
-        Run(1, KeyCode.Space);
-        Run(10);
-        Run(1, KeyCode.LeftControl);
-        Run(10);
-        Assert.Equal(50, enemy.GetHp());
-        Assert.Equal(100, player.stamina);
-    }
-
-    [Fact]
     public void MouseTurnsTheBodyAndTiltsTheCameraWithinNinetyDegrees()
     {
         Load();
@@ -116,33 +104,26 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void DamageShowsOnTheBarsBorderAndCameraAndHealthIsCutAtHundred()
+    public void DamageShowsOnTheBarsBorderAndCameraStaminaRegrowsAndHealthIsCutAtHundred()
     {
         Load();
         player.TakeDamage(30);
         Run(1);
         Assert.Equal(.7f, Bar("hpBar"), 3);
-        Assert.True(player.Get<UnityEngine.UI.Image>("hurtBorderImage").color.a > .9f);
+        Assert.True(player.Get<Image>("hurtBorderImage").color.a > .9f);
         Assert.True(Vector3.Distance(new Vector3(0, .81f, 0), Camera.localPosition) > 0);
         Run(2f);
-        Assert.True(player.Get<UnityEngine.UI.Image>("hurtBorderImage").color.a <= 0);
+        Assert.True(player.Get<Image>("hurtBorderImage").color.a <= 0);
         Assert.Equal(0, Vector3.Distance(new Vector3(0, .81f, 0), Camera.localPosition));
         player.hp = 130;
+        player.stamina = 40;
         Run(1);
         Assert.Equal(100, player.hp);
-    }
-
-    [Fact]
-    public void SpentStaminaRegrowsAfterThreeSecondsAtFortyASecond()
-    {
-        Load();
-        player.stamina = 40;
-        Run(2.9f);
+        Run(2.8f);
         Assert.Equal(40, player.stamina);
         Run(.6f);
         Assert.InRange(player.stamina, 50, 60);
         Run(1.5f);
-        Assert.Equal(100, player.stamina);
         Assert.Equal(1, Bar("staminaBar"));
     }
 

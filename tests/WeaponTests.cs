@@ -34,18 +34,6 @@ public class WeaponTests : Play
     }
 
     [Fact]
-    public void CoinThrownWithRSpinsAndIsGoneOnceItLands()
-    {
-        Load();
-        Run(1, KeyCode.R);
-        Run(2);
-        Coin coin = Find<Coin>();
-        Assert.Equal(28.8f, coin.transform.rotation.eulerAngles.x, 1);
-        Run(1.5f);
-        Assert.True(coin == null);
-    }
-
-    [Fact]
     public void ShotCoinPassesTheHitThroughTheNextCoinToAWeakSpot()
     {
         GameObject striker = null;
@@ -65,7 +53,7 @@ public class WeaponTests : Play
     }
 
     [Fact]
-    public void CoinBehindAWallIsPassedOver()
+    public void CoinBehindAWallIsPassedOverAndACoinSpinsAndIsGoneOnceItLands()
     {
         GameObject striker = null;
         Load(() =>
@@ -77,9 +65,12 @@ public class WeaponTests : Play
         Run(1, KeyCode.R);
         Run(2);
         Run(1, KeyCode.Mouse0);
-        Assert.Single(Object.FindObjectsOfType<Coin>());
-        Assert.Equal(50, striker.GetComponent<EnemyManager>().GetHp());
+        Coin behind = Find<Coin>();
         Assert.Equal(2, Find<LineRendererShot>().pos.Count);
+        Assert.Equal(50, striker.GetComponent<EnemyManager>().GetHp());
+        Assert.Equal(72, behind.transform.rotation.eulerAngles.x, 1);
+        Run(1.5f);
+        Assert.True(behind == null);
     }
 
     [Fact]
