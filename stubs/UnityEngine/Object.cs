@@ -136,6 +136,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal IEnumerator routine;
         internal double resumeAt;
+        internal int yieldFrame;
 
         internal void Resume()
         {
@@ -145,6 +146,7 @@ namespace UnityEngine
                 return;
             }
             resumeAt = routine.Current is WaitForSeconds w ? Host.time + w.seconds : Host.time;
+            yieldFrame = Host.frame;
         }
     }
 
