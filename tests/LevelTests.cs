@@ -124,6 +124,9 @@ public class LevelTests : Play
     [InlineData(0, 0, 0, "P", "S", "P", 700)]
     [InlineData(20, 130, 1, "D", "B", "C", 350)]
     [InlineData(100, 359, 3, "S", "E", "S", 230)]
+    [InlineData(80, 60, 1.6f, "A", "A", "A", 576)]
+    [InlineData(60, 180, 1.2f, "B", "C", "B", 332)]
+    [InlineData(40, 240, .2f, "C", "D", "E", 182)]
     public void GradesStyleTimeAndKillsAndTheirBonus(float score, float time, float kills, string style, string timeNote, string killNote, float points)
     {
         Load();
@@ -133,7 +136,7 @@ public class LevelTests : Play
         var screen = Find<EndLevelScreen>();
         screen.AddMoney();
         Assert.Equal(new[] { style, timeNote, killNote }, new[] { "styleNote", "timeNote", "killNote" }.Select(n => screen.Get<Text>(n).text));
-        Assert.Equal(points, PlayerPrefs.GetFloat("Points"));
+        Assert.Equal(points, PlayerPrefs.GetFloat("Points"), 3);
     }
 
     [Fact]
