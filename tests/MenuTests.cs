@@ -83,7 +83,7 @@ public class MenuTests : Play
         Assert.False(shop.Get<AudioSource>("shopMusic").isPlaying || shop.Get<GameObject>("textOpen").activeSelf);
     }
 
-    ShopBuyPanel Shop(params GunInfo[] guns) => Make<ShopBuyPanel>("BuyPanel", "text", Make<Text>("Text"), "anim", Make<Animator>("Anim"), "nameText", Make<Text>("Name"),
+    ShopBuyPanel Shop() => Make<ShopBuyPanel>("BuyPanel", "text", Make<Text>("Text"), "anim", Make<Animator>("Anim"), "nameText", Make<Text>("Name"),
         "image", Make<Image>("Image"), "buttonSlot1", Level.Obj("Slot1"), "buttonSlot2", Level.Obj("Slot2"), "buyButton", Level.Obj("Buy"));
 
     GunInfo Info(string name, int cost) => Make<GunInfo>(name, "costDisplay", Make<Text>("Cost"), "description", name + " fires", "name", name,
