@@ -23,7 +23,14 @@ while (!Host.quit && (line = Console.ReadLine()) != null)
         if (word.StartsWith("mx=") || word.StartsWith("my="))
         {
             float value = float.Parse(word.Substring(3), CultureInfo.InvariantCulture);
-            if (word[1] == 'x') mouseX = value; else mouseY = value;
+            if (word[1] == 'x')
+            {
+                mouseX = value;
+            }
+            else
+            {
+                mouseY = value;
+            }
         }
         else
         {
