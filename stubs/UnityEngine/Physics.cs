@@ -212,12 +212,13 @@ namespace UnityEngine
             // Trigger and collision messages for the pairs that overlap after the move.
             all = Colliders();
             var now = new HashSet<(Collider, Collider)>();
+            List<Rigidbody> bodies = all.Select(c => c.Body).ToList();
             for (int i = 0; i < all.Count; i++)
             {
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    Rigidbody ra = a.Body, rb = b.Body;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     if (!Meet(a, b) || ra != null && ra == rb)
                     {
                         continue;
@@ -273,15 +274,15 @@ namespace UnityEngine
         // Sweeps the body's solid colliders along the motion and stops it at the first one it meets.
         static void Move(Rigidbody body, Vector3 motion, List<Collider> all)
         {
-            List<Collider> own = all.Where(c => !c.isTrigger && c.Body == body).ToList();
+            ILookup<bool, Collider> solid = all.Where(c => !c.isTrigger).ToLookup(c => c.Body == body);
             float first = 1;
             int hitAxis = -1;
-            foreach (Collider mover in own)
+            foreach (Collider mover in solid[true])
             {
                 Bounds m = mover.bounds;
-                foreach (Collider other in all)
+                foreach (Collider other in solid[false])
                 {
-                    if (other.isTrigger || other.Body == body || !Meet(mover, other))
+                    if (!Meet(mover, other))
                     {
                         continue;
                     }
