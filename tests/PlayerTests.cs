@@ -74,9 +74,7 @@ public class PlayerTests : Play
         Load(() =>
         {
             enemy = Dummy(new Vector3(2, 1, 1));
-            var box = Level.Obj("Crate", null, new Vector3(-2, .5f, 0));
-            Level.Box(box, Vector3.one);
-            crate = Level.Add<Rigidbody>(box);
+            crate = Level.Add<Rigidbody>(Wall("Crate", new Vector3(-2, .5f, 0), Vector3.one));
         });
         Run(1, KeyCode.Space);
         Run(10);
