@@ -34,8 +34,7 @@ public static class Level
 
     public static void Build()
     {
-        // A deep slab: a standing player sinks slowly into it (see README).
-        Box(Obj("Floor", null, new Vector3(0, -10, 10)), new Vector3(40, 20, 60));
+        Box(Obj("Floor", null, new Vector3(0, -.5f, 10)), new Vector3(40, 1, 60));
         GameObject player = Player(Host.Prefab(Revolver(null)), Host.Prefab(Shotgun(null)));
         Add<StartPos>(Obj("StartPos", null, new Vector3(0, 1, 0)), "playerPrefab", player);
 

@@ -6,22 +6,22 @@ using Xunit;
 public class PlayerTests : Play
 {
     [Fact]
-    public void WalksJumpsAndLandsOnTheFloor()
+    public void WalksJumpsAndLandsOnTheFloorAndStopsAtAWall()
     {
-        Load();
+        Load(() => Wall("Wall", new Vector3(0, 1, 5), new Vector3(4, 2, 1)));
         Vector3 start = player.transform.position;
+        Run(2f);
+        Assert.Equal(start.y, player.transform.position.y, 3);
         Run(10, KeyCode.W);
         Assert.Equal(1.6f, player.transform.position.z - start.z, 2);
         Run(1, KeyCode.Space);
         Run(20);
         Assert.True(player.transform.position.y > start.y + 1);
         Run(60);
-        float landed = player.transform.position.y;
-        Run(1);
-        Assert.InRange(landed, start.y - .3f, start.y + .4f);
-        Assert.True(landed - player.transform.position.y < .01f);
         var feet = player.GetComponent<PlayerMovementController>();
         Assert.Same(feet.Get<AudioClip>("landingSound"), feet.Get<AudioSource>("footSounds").clip);
+        Run(2f, KeyCode.W);
+        Near(new Vector3(0, start.y, 4), player.transform.position, .001f);
     }
 
     [Fact]
@@ -84,6 +84,9 @@ public class PlayerTests : Play
         Assert.Contains("Shockwave", Shown("scoreText"));
         Assert.Equal(34, player.stamina);
         Assert.True(crate.velocity.x < -10);
+        Run(5);
+        Assert.True(crate.transform.position.x < -3);
+        Assert.Equal(.5f, crate.transform.position.y, 3);
     }
 
     [Fact]
@@ -227,7 +230,7 @@ public class PlayerTests : Play
         dead.hp = 0;
         Run(10, KeyCode.W);
         Assert.True(dead.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Dead"));
-        Assert.Equal(0, dead.transform.position.z, 3);
+        Near(new Vector3(0, 1, 0), dead.transform.position, .001f);
         Run(1, KeyCode.R);
         Run(2);
         player = Find<PlayerManager>();

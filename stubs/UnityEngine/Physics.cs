@@ -57,8 +57,9 @@ namespace UnityEngine
 
         public void Move(Vector3 motion)
         {
-            transform.position += motion;
-            moved += motion;
+            Vector3 from = transform.position;
+            Physics.Sweep(transform, new List<Collider> { this }, motion, Physics.Solid().Where(c => c.gameObject != gameObject).ToList());
+            moved += transform.position - from;
         }
 
         internal override void Tick(float dt)
@@ -103,6 +104,7 @@ namespace UnityEngine
     public static class Physics
     {
         const int DefaultLayers = ~(1 << 2);
+        const float Touch = 1e-4f;
         internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
@@ -124,7 +126,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (Enter(origin - b.center, dir, b.extents, out float t, out _) && t <= best)
+                if (Enter(origin - b.center, dir, b.extents, out float t) && t <= best)
                 {
                     best = t;
                     hitInfo = new RaycastHit { point = origin + dir * t, collider = c };
@@ -165,10 +167,9 @@ namespace UnityEngine
         }
 
         // Where a ray from o (relative to a box's centre) enters the box of these extents.
-        static bool Enter(Vector3 o, Vector3 d, Vector3 e, out float enter, out int axis)
+        static bool Enter(Vector3 o, Vector3 d, Vector3 e, out float enter)
         {
             enter = float.NegativeInfinity;
-            axis = 0;
             float exit = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {
@@ -181,11 +182,7 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (-e[i] - o[i]) / d[i], t2 = (e[i] - o[i]) / d[i];
-                if (MathF.Min(t1, t2) > enter)
-                {
-                    enter = MathF.Min(t1, t2);
-                    axis = i;
-                }
+                enter = MathF.Max(enter, MathF.Min(t1, t2));
                 exit = MathF.Min(exit, MathF.Max(t1, t2));
             }
             return enter >= 0 && enter <= exit;
@@ -271,37 +268,70 @@ namespace UnityEngine
             }
         }
 
-        // Sweeps the body's solid colliders along the motion and stops it at the first one it meets.
+        internal static List<Collider> Solid() => Colliders().Where(c => !c.isTrigger).ToList();
+
+        // A body's move: on an axis where it is stopped, its velocity on that axis becomes 0.
         static void Move(Rigidbody body, Vector3 motion, List<Collider> all)
         {
             ILookup<bool, Collider> solid = all.Where(c => !c.isTrigger).ToLookup(c => c.Body == body);
-            float first = 1;
-            int hitAxis = -1;
-            foreach (Collider mover in solid[true])
+            bool[] stopped = Sweep(body.transform, solid[true].ToList(), motion, solid[false].ToList());
+            Vector3 v = body.velocity;
+            for (int i = 0; i < 3; i++)
             {
-                Bounds m = mover.bounds;
-                foreach (Collider other in solid[false])
+                if (stopped[i])
                 {
-                    if (!Meet(mover, other))
-                    {
-                        continue;
-                    }
-                    Bounds o = other.bounds;
-                    Vector3 e = m.extents + o.extents;
-                    if (!Overlap(m, o, -1e-4f) && Enter(m.center - o.center, motion, e, out float t, out int axis) && t < first)
-                    {
-                        first = t;
-                        hitAxis = axis;
-                    }
+                    v[i] = 0;
                 }
             }
-            body.transform.position += motion * first;
-            if (hitAxis >= 0)
+            body.velocity = v;
+        }
+
+        // Moves an object by motion, axis by axis: on each axis its colliders stop at the first of the
+        // others that they would enter, and it goes on along the other axes. Boxes that only touch, or
+        // that overlap already, don't block. Gives the axes on which it was stopped.
+        internal static bool[] Sweep(Transform moving, List<Collider> movers, Vector3 motion, List<Collider> others)
+        {
+            var stopped = new bool[3];
+            for (int i = 0; i < 3; i++)
             {
-                Vector3 v = body.velocity;
-                v[hitAxis] = 0;
-                body.velocity = v;
+                if (motion[i] == 0)
+                {
+                    continue;
+                }
+                float reach = MathF.Abs(motion[i]), sign = MathF.Sign(motion[i]);
+                foreach (Collider mover in movers)
+                {
+                    Bounds m = mover.bounds;
+                    foreach (Collider other in others.Where(o => Meet(mover, o)))
+                    {
+                        Bounds o = other.bounds;
+                        Vector3 d = o.center - m.center, e = m.extents + o.extents;
+                        float gap = d[i] * sign - e[i];
+                        if (gap > -Touch && gap < reach && Across(d, e, i))
+                        {
+                            reach = MathF.Max(gap, 0);
+                            stopped[i] = true;
+                        }
+                    }
+                }
+                Vector3 step = Vector3.zero;
+                step[i] = sign * reach;
+                moving.position += step;
             }
+            return stopped;
+        }
+
+        // Whether two boxes, d apart with these summed extents, overlap on both axes but this one.
+        static bool Across(Vector3 d, Vector3 e, int axis)
+        {
+            for (int j = 0; j < 3; j++)
+            {
+                if (j != axis && MathF.Abs(d[j]) >= e[j] - Touch)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
     }
 }
