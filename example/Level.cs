@@ -106,7 +106,7 @@ public static class Level
     {
         var coin = Prefab("Coin", 12);
         Add<SphereCollider>(coin, "radius", .2f, "isTrigger", true);
-        return Add<Coin>(coin, "rigidbody", Add<Rigidbody>(coin), "source", Add<AudioSource>(coin), "landingNoise", Sound());
+        return Add<Coin>(coin, "rigidbody", Add<Rigidbody>(coin, "useGravity", false), "source", Add<AudioSource>(coin), "landingNoise", Sound());
     }
 
     public static GameObject Shotgun(Transform parent)

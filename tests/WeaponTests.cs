@@ -53,7 +53,7 @@ public class WeaponTests : Play
     }
 
     [Fact]
-    public void CoinBehindAWallIsPassedOverAndACoinSpinsAndIsGoneOnceItLands()
+    public void CoinBehindAWallIsPassedOverAndACoinSpinsFallsSlowlyAndIsGoneOnceItLands()
     {
         GameObject striker = null;
         Load(() =>
@@ -61,6 +61,7 @@ public class WeaponTests : Play
             striker = Level.Striker(new Vector3(3, .06f, 3));
             Object.Instantiate(Level.Coin(), new Vector3(-3, 2, 2), Quaternion.identity);
             Wall("Wall", new Vector3(-1.5f, 2, 1), new Vector3(.2f, 4, 4));
+            Wall("Shelf", new Vector3(-3, 6, 9), Vector3.one * 2);
         });
         Run(1, KeyCode.R);
         Run(2);
@@ -69,7 +70,11 @@ public class WeaponTests : Play
         Assert.Equal(2, Find<LineRendererShot>().pos.Count);
         Assert.Equal(50, striker.GetComponent<EnemyManager>().GetHp());
         Assert.Equal(72, behind.transform.rotation.eulerAngles.x, 1);
-        Run(1.5f);
+        Run(45);
+        Assert.Equal(3 - .098f, behind.Get<Rigidbody>("rigidbody").velocity.y, .01f);
+        Run(.2f);
+        Assert.True(behind.Get<AudioSource>("source").isPlaying);
+        Run(.2f);
         Assert.True(behind == null);
     }
 
