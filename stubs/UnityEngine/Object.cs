@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -119,22 +120,29 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine) => Run(routine, null);
+
+        public Coroutine StartCoroutine(string methodName, object value) =>
+            Run((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, new[] { value }), methodName);
+
+        // Stops only the coroutines started by this name; one started from an enumerator runs on.
+        public void StopCoroutine(string methodName) =>
+            Host.coroutines.RemoveAll(c => c.owner == this && c.methodName == methodName);
+
+        Coroutine Run(IEnumerator routine, string methodName)
         {
-            var c = new Coroutine { owner = this, routine = routine };
+            var c = new Coroutine { owner = this, routine = routine, methodName = methodName };
             Host.coroutines.Add(c);
             c.Resume();
             return c;
         }
-
-        public void StopCoroutine(string methodName) =>
-            Host.coroutines.RemoveAll(c => c.owner == this && c.routine.GetType().Name.StartsWith("<" + methodName + ">"));
     }
 
     public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
+        internal string methodName;
         internal double resumeAt;
         internal int yieldFrame;
 

@@ -21,6 +21,12 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
     }
 
+    public class ControllerColliderHit
+    {
+        public Collider collider;
+        public GameObject gameObject => collider.gameObject;
+    }
+
     public abstract class Collider : Component
     {
         public bool isTrigger;
@@ -58,8 +64,14 @@ namespace UnityEngine
         public void Move(Vector3 motion)
         {
             Vector3 from = transform.position;
-            Physics.Sweep(transform, new List<Collider> { this }, motion, Physics.Solid().Where(c => c.gameObject != gameObject).ToList());
+            var hits = new List<Collider>();
+            Physics.Sweep(transform, new List<Collider> { this }, motion, Physics.Solid().Where(c => c.gameObject != gameObject).ToList(), hits);
             moved += transform.position - from;
+            // Its own moves raise no OnCollisionEnter: each collider that stops it is reported here.
+            foreach (Collider hit in hits)
+            {
+                Host.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = hit });
+            }
         }
 
         internal override void Tick(float dt)
@@ -138,8 +150,8 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask = DefaultLayers) =>
             Raycast(origin, direction, out _, maxDistance, layerMask);
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity) =>
-            Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultLayers) =>
+            Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = DefaultLayers) =>
             Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && Near(c.bounds, position, radius)).ToArray();
@@ -221,7 +233,7 @@ namespace UnityEngine
                         continue;
                     }
                     bool trigger = a.isTrigger || b.isTrigger;
-                    bool moving = a is CharacterController || b is CharacterController || ra != null && !ra.isKinematic || rb != null && !rb.isKinematic;
+                    bool moving = ra != null && !ra.isKinematic || rb != null && !rb.isKinematic;
                     if ((trigger || moving) && Overlap(a.bounds, b.bounds, trigger ? 0 : 1e-3f))
                     {
                         now.Add((a, b));
@@ -288,8 +300,9 @@ namespace UnityEngine
 
         // Moves an object by motion, axis by axis: on each axis its colliders stop at the first of the
         // others that they would enter, and it goes on along the other axes. Boxes that only touch, or
-        // that overlap already, don't block. Gives the axes on which it was stopped.
-        internal static bool[] Sweep(Transform moving, List<Collider> movers, Vector3 motion, List<Collider> others)
+        // that overlap already, don't block. Gives the axes on which it was stopped, and adds to hits the
+        // collider that stopped it on each.
+        internal static bool[] Sweep(Transform moving, List<Collider> movers, Vector3 motion, List<Collider> others, List<Collider> hits = null)
         {
             var stopped = new bool[3];
             for (int i = 0; i < 3; i++)
@@ -299,6 +312,7 @@ namespace UnityEngine
                     continue;
                 }
                 float reach = MathF.Abs(motion[i]), sign = MathF.Sign(motion[i]);
+                Collider stopper = null;
                 foreach (Collider mover in movers)
                 {
                     Bounds m = mover.bounds;
@@ -310,9 +324,14 @@ namespace UnityEngine
                         if (gap > -Touch && gap < reach && Across(d, e, i))
                         {
                             reach = MathF.Max(gap, 0);
-                            stopped[i] = true;
+                            stopper = other;
                         }
                     }
+                }
+                if (stopper != null)
+                {
+                    stopped[i] = true;
+                    hits?.Add(stopper);
                 }
                 Vector3 step = Vector3.zero;
                 step[i] = sign * reach;
