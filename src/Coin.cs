@@ -94,7 +94,14 @@ public class Coin : MonoBehaviour
                 coins.Remove(closest);
                 closest.GetClosestTarget(positions, damage,instatiateOnhit, coins);
             }
-            // Each coin that goes through this branch adds 40 bounce points.
+            else
+            {
+                // No other coin in sight: the hit goes on to the weak spots instead.
+                coins.Clear();
+                GetClosestTarget(positions, damage, instatiateOnhit, coins);
+                return;
+            }
+            // Each coin that passes the hit on to another coin adds 40 bounce points.
             var score = 40f;
             var multiplierName = new List<string>();
             multiplierName.Add(" +Bounce\n");

@@ -119,8 +119,8 @@ public class EndLevelScreen : MonoBehaviour
 		}
 
 
-		// Time bonus is 500 for S and 100 less for each grade below, down to 0 for E.
-		pointsTemp += (6 - (pointTemp + 1)) * 100;
+		// Time bonus is 500 for S and 100 less for each grade below, down to 0 for E and slower.
+		pointsTemp += Mathf.Max(6 - (pointTemp + 1), 0) * 100;
 
 		var killFinal = manager.killNumber / info.enemyAmount;
 		if (killFinal >= 1)
@@ -163,11 +163,11 @@ public class EndLevelScreen : MonoBehaviour
 
 		var moneyTotal = PlayerPrefs.GetFloat("TotalPoints", 0);
 
-		moneyTemp += manager.currentScore + pointsTemp;
+		moneyTemp += pointsTemp;
 
-		moneyTotal += manager.currentScore + pointsTemp;
+		moneyTotal += pointsTemp;
 
-		moneyGained.text = "Total : +" + (manager.currentScore + pointsTemp);
+		moneyGained.text = "Total : +" + pointsTemp;
 
 		PlayerPrefs.SetFloat("Points", moneyTemp);
 

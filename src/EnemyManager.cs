@@ -113,11 +113,12 @@ public class EnemyManager : MonoBehaviour
 			{
                 if (agent != null && agent.enabled)
                 {
+                    agent.enabled = false;
                     TurnOnRagdoll();
                 }
             }
 
-			if (anim != null)
+			if (anim != null && Time.deltaTime > 0)
 			{
                 // Speed in units per second, from the distance moved since the last frame.
                 anim.SetFloat("MoveSpeed", Vector3.Distance(oldPos, transform.position) / Time.deltaTime);

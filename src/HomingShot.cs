@@ -57,7 +57,7 @@ public class HomingShot : MonoBehaviour
                                 List<string> Stats= new List<string>();
                                 Stats.Add("ThrowBack\n");
                                 scoreAdd += 40f;
-                                if (other.name.Contains("Head"))
+                                if (other.name.Contains("Head") && other.GetComponentInParent<EnemyManager>() == enemymanager)
                                 {
                                     Stats.Add(" +HeadShot\n");
                                     scoreAdd += 40f;

@@ -61,7 +61,7 @@ public class MalicousFaceBehaviour : MonoBehaviour
         Ray ray = new Ray(transform.position, transform.forward);
         int layerMask = (1 << LayerMask.NameToLayer("Room")) | (1 << gameObject.layer);
         RaycastHit hit;
-        if (Physics.Raycast(ray, out hit,layerMask))
+        if (Physics.Raycast(ray, out hit, Mathf.Infinity, ~layerMask))
         {
             Coin coin = hit.collider.GetComponent<Coin>();
             if (coin != null)
@@ -77,6 +77,7 @@ public class MalicousFaceBehaviour : MonoBehaviour
             }
             else
             {
+                lineRenderer.positionCount = 2;
                 lineRenderer.SetPositions(new Vector3[2] { transform.position, hit.point });
                 if (Vector3.Distance(target.transform.position, hit.point) <= 4f)
                 {

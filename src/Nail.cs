@@ -21,7 +21,7 @@ public class Nail : MonoBehaviour
 
     void Start()
     {
-        StartCoroutine(DestroyNail(10f));
+        StartCoroutine("DestroyNail", 10f);
 
         if(collider == null)
         {

@@ -287,7 +287,7 @@ public class PlayerMovementController : MonoBehaviour
     }
 
     // Si le joueur slam sur un ennemi, declenche l'onde de choc
-    private void OnCollisionEnter(Collision collision)
+    private void OnControllerColliderHit(ControllerColliderHit collision)
     {
         if (collision.collider.gameObject.GetComponent<EnemyManager>() != null && isSlaming && Input.GetKey(KeyCode.LeftControl) && manager.stamina >= 66)
         {

@@ -79,9 +79,9 @@ public class ShootCore : MonoBehaviour
         gunSource.clip = gunSound;
         gunSource.Play();
 
-        playerManager.shakyCam(1,50* Mathf.Lerp(0, 1, charge / .932f));
+        playerManager.shakyCam(1,50* Mathf.Lerp(0, 1, charge / chargeTime));
         GameObject shot = Instantiate(corePrefab, cannonEnd.position, Quaternion.Euler(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z));
-        shot.GetComponent<Rigidbody>().AddForce(shot.transform.forward * 100 * Mathf.Lerp(0, 1, charge / .932f), ForceMode.Impulse);
+        shot.GetComponent<Rigidbody>().AddForce(shot.transform.forward * 100 * Mathf.Lerp(0, 1, charge / chargeTime), ForceMode.Impulse);
         shot.GetComponent<ShotgunCore>().damage = maxDmg;
         shot.layer = gameObject.layer;
     }

@@ -94,7 +94,11 @@ public class EnemyTests : Play
     public void FaceTurnsToThePlayerFiresChargesAndItsBigShotHurtsThePlayerThenItFallsDead()
     {
         MalicousFaceBehaviour face = null;
-        Load(() => face = Face(new Vector3(10, 3, 8), 90));
+        Load(() =>
+        {
+            face = Face(new Vector3(10, 3, 8), 90);
+            Level.Box(Level.Obj("Room", null, new Vector3(0, 1, 0), 8), new Vector3(12, 4, 12), true);
+        });
         Run(1f);
         Assert.InRange(face.transform.rotation.eulerAngles.y, 134, 137);
         Run(2.2f);

@@ -113,20 +113,20 @@ public class LevelTests : Play
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("\"z\": 20", File.ReadAllText(Application.dataPath + "/playerSave.txt"));
         Assert.Equal(new[] { "A", "S", "S" }, new[] { "styleNote", "timeNote", "killNote" }.Select(n => screen.Get<Text>(n).text));
-        Assert.Equal("Total : +680", screen.Get<Text>("moneyGained").text);
-        Assert.Equal(680, PlayerPrefs.GetFloat("Points"));
-        Assert.Equal(680, PlayerPrefs.GetFloat("TotalPoints"));
+        Assert.Equal("Total : +600", screen.Get<Text>("moneyGained").text);
+        Assert.Equal(600, PlayerPrefs.GetFloat("Points"));
+        Assert.Equal(600, PlayerPrefs.GetFloat("TotalPoints"));
         Assert.Equal("40", screen.Get<Text>("styleText").text);
         Assert.Null(Find<EndOfLevelArea>());
     }
 
     [Theory]
     [InlineData(0, 0, 0, "P", "S", "P", 700)]
-    [InlineData(20, 130, 1, "D", "B", "C", 350)]
-    [InlineData(100, 359, 3, "S", "E", "S", 230)]
-    [InlineData(80, 60, 1.6f, "A", "A", "A", 576)]
-    [InlineData(60, 180, 1.2f, "B", "C", "B", 332)]
-    [InlineData(40, 240, .2f, "C", "D", "E", 182)]
+    [InlineData(20, 130, 1, "D", "B", "C", 330)]
+    [InlineData(100, 359, 3, "S", "E", "S", 130)]
+    [InlineData(80, 60, 1.6f, "A", "A", "A", 496)]
+    [InlineData(60, 180, 1.2f, "B", "C", "B", 272)]
+    [InlineData(40, 240, .2f, "C", "D", "E", 142)]
     public void GradesStyleTimeAndKillsAndTheirBonus(float score, float time, float kills, string style, string timeNote, string killNote, float points)
     {
         Load();

@@ -67,8 +67,9 @@ public class WeaponTests : Play
         Run(2);
         Run(1, KeyCode.Mouse0);
         Coin behind = Find<Coin>();
-        Assert.Equal(2, Find<LineRendererShot>().pos.Count);
-        Assert.Equal(50, striker.GetComponent<EnemyManager>().GetHp());
+        Assert.Equal(3, Find<LineRendererShot>().pos.Count);
+        Assert.Equal(10, striker.GetComponent<EnemyManager>().GetHp());
+        Assert.Equal(" +Headshot\n", Shown("scoreText"));
         Assert.Equal(72, behind.transform.rotation.eulerAngles.x, 1);
         Run(45);
         Assert.Equal(3 - .098f, behind.Get<Rigidbody>("rigidbody").velocity.y, .01f);
