@@ -64,11 +64,10 @@ namespace UnityEngine
         public void Move(Vector3 motion)
         {
             Vector3 from = transform.position;
-            var hits = new List<Collider>();
-            Physics.Sweep(transform, new List<Collider> { this }, motion, Physics.Solid().Where(c => c.gameObject != gameObject).ToList(), hits);
+            Collider[] stoppers = Physics.Sweep(transform, new List<Collider> { this }, motion, Physics.Solid().Where(c => c.gameObject != gameObject).ToList());
             moved += transform.position - from;
             // Its own moves raise no OnCollisionEnter: each collider that stops it is reported here.
-            foreach (Collider hit in hits)
+            foreach (Collider hit in stoppers.Where(c => c != null))
             {
                 Host.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = hit });
             }
@@ -286,11 +285,11 @@ namespace UnityEngine
         static void Move(Rigidbody body, Vector3 motion, List<Collider> all)
         {
             ILookup<bool, Collider> solid = all.Where(c => !c.isTrigger).ToLookup(c => c.Body == body);
-            bool[] stopped = Sweep(body.transform, solid[true].ToList(), motion, solid[false].ToList());
+            Collider[] stoppers = Sweep(body.transform, solid[true].ToList(), motion, solid[false].ToList());
             Vector3 v = body.velocity;
             for (int i = 0; i < 3; i++)
             {
-                if (stopped[i])
+                if (stoppers[i] != null)
                 {
                     v[i] = 0;
                 }
@@ -300,11 +299,10 @@ namespace UnityEngine
 
         // Moves an object by motion, axis by axis: on each axis its colliders stop at the first of the
         // others that they would enter, and it goes on along the other axes. Boxes that only touch, or
-        // that overlap already, don't block. Gives the axes on which it was stopped, and adds to hits the
-        // collider that stopped it on each.
-        internal static bool[] Sweep(Transform moving, List<Collider> movers, Vector3 motion, List<Collider> others, List<Collider> hits = null)
+        // that overlap already, don't block. Gives for each axis the collider that stopped it there, or null.
+        internal static Collider[] Sweep(Transform moving, List<Collider> movers, Vector3 motion, List<Collider> others)
         {
-            var stopped = new bool[3];
+            var stoppers = new Collider[3];
             for (int i = 0; i < 3; i++)
             {
                 if (motion[i] == 0)
@@ -312,7 +310,6 @@ namespace UnityEngine
                     continue;
                 }
                 float reach = MathF.Abs(motion[i]), sign = MathF.Sign(motion[i]);
-                Collider stopper = null;
                 foreach (Collider mover in movers)
                 {
                     Bounds m = mover.bounds;
@@ -324,20 +321,15 @@ namespace UnityEngine
                         if (gap > -Touch && gap < reach && Across(d, e, i))
                         {
                             reach = MathF.Max(gap, 0);
-                            stopper = other;
+                            stoppers[i] = other;
                         }
                     }
-                }
-                if (stopper != null)
-                {
-                    stopped[i] = true;
-                    hits?.Add(stopper);
                 }
                 Vector3 step = Vector3.zero;
                 step[i] = sign * reach;
                 moving.position += step;
             }
-            return stopped;
+            return stoppers;
         }
 
         // Whether two boxes, d apart with these summed extents, overlap on both axes but this one.
