@@ -43,9 +43,9 @@ public class Coin : MonoBehaviour
     {
         if (coins == null)
         {
-            var faunes = FindObjectsOfType<Coin>();
+            var allCoins = FindObjectsOfType<Coin>();
             coins = new List<Coin>();
-            foreach (var item in faunes)
+            foreach (var item in allCoins)
             {
                 if (item.gameObject != gameObject)
                 {

@@ -92,9 +92,9 @@ public class EndLevelScreen : MonoBehaviour
 
 		// Counts how many whole multiples of the timer the level took. For example, timer 60 and
 		// 130 s gives 2, grade B. From 6 on, the note is left as it was.
-		var pointTemp = (int)(manager.totalLevelTime) / (int)info.timer;
+		var timerMultiples = (int)(manager.totalLevelTime) / (int)info.timer;
 
-		switch (pointTemp)
+		switch (timerMultiples)
 		{
 			case 0:
 				timeNote.text = "S";
@@ -120,7 +120,7 @@ public class EndLevelScreen : MonoBehaviour
 
 
 		// Time bonus is 500 for S and 100 less for each grade below, down to 0 for E and slower.
-		pointsTemp += Mathf.Max(6 - (pointTemp + 1), 0) * 100;
+		pointsTemp += Mathf.Max(6 - (timerMultiples + 1), 0) * 100;
 
 		var killFinal = manager.killNumber / info.enemyAmount;
 		if (killFinal >= 1)

@@ -33,16 +33,16 @@ public class EsplosiveBarrel : MonoBehaviour
             Destroy(Instantiate(explosionPrefab, transform.position, Quaternion.identity), 1f);
             foreach (var item in colliders)
             {
-                var temp = item.gameObject.GetComponentInParent<EnemyManager>();
+                var enemy = item.gameObject.GetComponentInParent<EnemyManager>();
 
                 // Leaves out the barrel's own collider.
-                if (temp != null && !temp.blownUp &  item != collider1)
+                if (enemy != null && !enemy.blownUp &  item != collider1)
                 {
-                    temp.blownUp = true;
-                    temp.TakeDamage(temp.transform.position, 40);
+                    enemy.blownUp = true;
+                    enemy.TakeDamage(enemy.transform.position, 40);
                     // Points are given only when this blast brings hp to 0 before the enemy's
                     // Update marks it killed.
-                    if (temp.GetHp() <= 0 && !temp.killed)
+                    if (enemy.GetHp() <= 0 && !enemy.killed)
                     {
                         var score = 0f;
                         List<string> multNames = new List<string>();

@@ -24,22 +24,22 @@ public class Grinder : MonoBehaviour
 	/// </summary>
 	private void OnTriggerEnter(Collider other)
 	{
-		var temp = other.GetComponentInParent<EnemyManager>();
-		if (temp != null)
+		var enemy = other.GetComponentInParent<EnemyManager>();
+		if (enemy != null)
 		{
-			if (temp.GetHp() > 0)
+			if (enemy.GetHp() > 0)
 			{
-				temp.TakeDamage(temp.transform.position, 9999);
+				enemy.TakeDamage(enemy.transform.position, 9999);
 				var multNames = new List<string>();
 				multNames.Add("Minced\n");
 				playerManager.AddScore(multNames, 60);
 			}
 		}
 		// Checked separately from enemies. A player entering has hp set to 0.
-		var temp2 = other.GetComponentInParent<PlayerManager>();
-		if (temp2 != null)
+		var player = other.GetComponentInParent<PlayerManager>();
+		if (player != null)
         {
-            temp2.hp = 0;
+            player.hp = 0;
         }
 	}
 }

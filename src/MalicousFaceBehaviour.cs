@@ -66,11 +66,11 @@ public class MalicousFaceBehaviour : MonoBehaviour
             Coin coin = hit.collider.GetComponent<Coin>();
             if (coin != null)
             {
-                List<Vector3> poss = new List<Vector3> ();
-                poss.Add(transform.position); poss.Add(hit.point);
-                coin.GetClosestTarget(poss,50,explosionPrefab);
-                lineRenderer.positionCount = poss.Count;
-                lineRenderer.SetPositions(poss.ToArray());
+                List<Vector3> positions = new List<Vector3> ();
+                positions.Add(transform.position); positions.Add(hit.point);
+                coin.GetClosestTarget(positions,50,explosionPrefab);
+                lineRenderer.positionCount = positions.Count;
+                lineRenderer.SetPositions(positions.ToArray());
                 List<string> Stats = new List<string>();
                 Stats.Add("CHARGEBACK");
                 target.AddScore(Stats, 600);

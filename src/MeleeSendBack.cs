@@ -22,10 +22,10 @@ public class MeleeSendBack : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        HomingShot shbot = other.GetComponent<HomingShot>();
-        if (shbot != null)
+        HomingShot homingShot = other.GetComponent<HomingShot>();
+        if (homingShot != null)
         {
-            shbot.sendBack(Camera.main.transform.position);
+            homingShot.sendBack(Camera.main.transform.position);
             timer = 0f;
             manager.shakyCam(0.2f, 10);
             manager.hp = 100;
