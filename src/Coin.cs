@@ -39,7 +39,7 @@ public class Coin : MonoBehaviour
     /// Each hop removes the chosen coin and passes the shorter list on, so no coin is picked twice.
     /// positions collects the path.
     /// </summary>
-    public void GetClosestTarget(List<Vector3> positions, float damage, GameObject instatiateOnhit = null, List<Coin> coins = null)
+    public void GetClosestTarget(List<Vector3> positions, float damage, GameObject instantiateOnHit = null, List<Coin> coins = null)
     {
         if (coins == null)
         {
@@ -92,13 +92,13 @@ public class Coin : MonoBehaviour
             {
                 positions.Add(closest.transform.position);
                 coins.Remove(closest);
-                closest.GetClosestTarget(positions, damage,instatiateOnhit, coins);
+                closest.GetClosestTarget(positions, damage,instantiateOnHit, coins);
             }
             else
             {
                 // No other coin in sight: the hit goes on to the weak spots instead.
                 coins.Clear();
-                GetClosestTarget(positions, damage, instatiateOnhit, coins);
+                GetClosestTarget(positions, damage, instantiateOnHit, coins);
                 return;
             }
             // Each coin that passes the hit on to another coin adds 40 bounce points.
@@ -140,9 +140,9 @@ public class Coin : MonoBehaviour
             if (closest != null)
             {
                 positions.Add(closest.transform.position);
-                if (instatiateOnhit != null)
+                if (instantiateOnHit != null)
                 {
-                    Instantiate(instatiateOnhit, closest.transform.position, Quaternion.identity);
+                    Instantiate(instantiateOnHit, closest.transform.position, Quaternion.identity);
                 }
 
                 closest.GotHit(damage);

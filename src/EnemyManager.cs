@@ -16,8 +16,8 @@ public class EnemyManager : MonoBehaviour
     [SerializeField] private GameObject deathParticle;
     [SerializeField] private Rigidbody rigid;
 
-    private List<Collider> ragdolParts = new List<Collider>();
-    private List<Rigidbody> ragdolRigid = new List<Rigidbody>();
+    private List<Collider> ragdollParts = new List<Collider>();
+    private List<Rigidbody> ragdollRigid = new List<Rigidbody>();
 
     public NavMeshAgent agent;
 
@@ -136,15 +136,15 @@ public class EnemyManager : MonoBehaviour
         Collider[] colliders = gameObject.GetComponentsInChildren<Collider>();
         Rigidbody[] rigids = gameObject.GetComponentsInChildren<Rigidbody>();
 
-        ragdolParts.Clear();
-        ragdolRigid.Clear();
+        ragdollParts.Clear();
+        ragdollRigid.Clear();
 
         foreach (Collider col in colliders)
         {
             if (col.gameObject != gameObject)
             {
                 col.isTrigger = false;
-                ragdolParts.Add(col);
+                ragdollParts.Add(col);
             }
         }
 
@@ -152,7 +152,7 @@ public class EnemyManager : MonoBehaviour
         {
             rig.isKinematic = true;
             rig.useGravity = false;
-            ragdolRigid.Add(rig);
+            ragdollRigid.Add(rig);
         }
     }
 
@@ -163,7 +163,7 @@ public class EnemyManager : MonoBehaviour
     {
 		anim.enabled = false;
 		CharacterJoint[] joints = gameObject.GetComponentsInChildren<CharacterJoint>();
-        foreach (var item in ragdolParts)
+        foreach (var item in ragdollParts)
 		{
             item.isTrigger = false;
             Destroy(item,10f);
@@ -174,7 +174,7 @@ public class EnemyManager : MonoBehaviour
 			Destroy(item, 10f);
 		}
 
-		foreach (var item in ragdolRigid)
+		foreach (var item in ragdollRigid)
         {
             item.gameObject.layer = LayerMask.NameToLayer("DeadEnemy");
             item.isKinematic = false;

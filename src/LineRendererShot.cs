@@ -8,11 +8,11 @@ public class LineRendererShot : MonoBehaviour
     public List<Vector3> pos = new List<Vector3>();
     [SerializeField]
     private LineRenderer line;
-    private float baseWidht;
+    private float baseWidth;
 
     void Start()
     {
-        baseWidht = line.startWidth;
+        baseWidth = line.startWidth;
         line.positionCount = pos.Count;
         line.SetPositions(pos.ToArray());
         Destroy(gameObject, 1);
@@ -21,8 +21,8 @@ public class LineRendererShot : MonoBehaviour
    
     void Update()
     {
-        line.endWidth -= baseWidht * Time.deltaTime;
-        line.startWidth -= baseWidht * Time.deltaTime;
+        line.endWidth -= baseWidth * Time.deltaTime;
+        line.startWidth -= baseWidth * Time.deltaTime;
     }
 
 }

@@ -10,7 +10,7 @@ public class PlayerMovementController : MonoBehaviour
     //Storing variable
     private bool isDashing;
     private bool isSliding;
-    private bool isSlaming;
+    private bool isSlamming;
     //target
     [SerializeField] Transform playerTransform;
     //controller
@@ -125,7 +125,7 @@ public class PlayerMovementController : MonoBehaviour
         }
 
         // Si le joueur ne dash pas/slide/slam et ne s'est pas fait tuer
-        if (!isDashing && !isSliding && !isSlaming)
+        if (!isDashing && !isSliding && !isSlamming)
         {
             controller.Move(currentVelocityY * Time.deltaTime);
             if (manager.hp > 0)
@@ -151,7 +151,7 @@ public class PlayerMovementController : MonoBehaviour
             // over.
             controller.Move(currentVelocityY * Time.deltaTime * 4);
         }
-        else if (isSlaming)
+        else if (isSlamming)
         {
             // A slam falls at a fixed 4× walk speed instead of using gravity.
             controller.Move(-Vector3.up * speed * 4 * Time.deltaTime);
@@ -220,12 +220,12 @@ public class PlayerMovementController : MonoBehaviour
         // Active le slam si le joueur est en l'air
         if (Input.GetKeyDown(KeyCode.LeftControl) && !isDashing && !isGrounded)
         {
-            isSlaming = true;
+            isSlamming = true;
             currentVelocityY = Vector3.zero;
         }
-        if (isSlaming && isGrounded)
+        if (isSlamming && isGrounded)
         {
-            isSlaming = false;
+            isSlamming = false;
             // The shockwave needs Ctrl still held on landing and 66 stamina. Otherwise the landing
             // is plain.
             if (Input.GetKey(KeyCode.LeftControl) && manager.stamina >= 66)
@@ -289,7 +289,7 @@ public class PlayerMovementController : MonoBehaviour
     // Si le joueur slam sur un ennemi, declenche l'onde de choc
     private void OnControllerColliderHit(ControllerColliderHit collision)
     {
-        if (collision.collider.gameObject.GetComponent<EnemyManager>() != null && isSlaming && Input.GetKey(KeyCode.LeftControl) && manager.stamina >= 66)
+        if (collision.collider.gameObject.GetComponent<EnemyManager>() != null && isSlamming && Input.GetKey(KeyCode.LeftControl) && manager.stamina >= 66)
         {
             manager.stamina -= 66;
             // Recupere les collider a proximite
