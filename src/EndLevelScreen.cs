@@ -33,9 +33,9 @@ public class EndLevelScreen : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		float time = manager.totalLevelTime * (timeFillAmount / 100); ;
-		float kill = manager.killNumber * (killFillAmount / 100); ;
-		float style = manager.currentScore * (styleFillAmount / 100); ;
+		float time = manager.totalLevelTime * (timeFillAmount / 100);
+		float kill = manager.killNumber * (killFillAmount / 100);
+		float style = manager.currentScore * (styleFillAmount / 100);
 
 		timeText.text = time.ToString();
 

@@ -28,7 +28,6 @@ public class EsplosiveBarrel : MonoBehaviour
             // An enemy with several colliders in the 4 unit radius is found several times. blownUp
             // limits it to one hit.
             Collider[] colliders = Physics.OverlapSphere(transform.position, 4f);
-            List<Transform> transforms = new List<Transform>();
 
             Destroy(Instantiate(explosionPrefab, transform.position, Quaternion.identity), 1f);
             foreach (var item in colliders)
@@ -36,7 +35,7 @@ public class EsplosiveBarrel : MonoBehaviour
                 var enemy = item.gameObject.GetComponentInParent<EnemyManager>();
 
                 // Leaves out the barrel's own collider.
-                if (enemy != null && !enemy.blownUp &  item != collider1)
+                if (enemy != null && !enemy.blownUp && item != collider1)
                 {
                     enemy.blownUp = true;
                     enemy.TakeDamage(enemy.transform.position, 40);

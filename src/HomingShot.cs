@@ -27,7 +27,6 @@ public class HomingShot : MonoBehaviour
     {
         sentBack = true; 
         gameObject.layer = 12;
-        Vector3 normal = (this.transform.position - senderPos).normalized;
         transform.rotation = Camera.main.transform.rotation;
         speed *= 8;
     }
@@ -40,7 +39,6 @@ public class HomingShot : MonoBehaviour
             if (sentBack)
             {
                 Collider[] hitCollider = Physics.OverlapSphere(transform.position, 4);
-                List<Transform> hitColliders = new List<Transform>();
                 Destroy(Instantiate(explosionPrefab, transform.position, Quaternion.identity), 1);
                 foreach (var coll in hitCollider)
                 {

@@ -34,7 +34,6 @@ public class MagnetShot : MonoBehaviour
 	{
 		if (Input.GetMouseButtonDown(1))
 		{
-			FindObjectOfType<Magnet>();
 			ShootMagnet();
 		}
 	}
@@ -49,7 +48,7 @@ public class MagnetShot : MonoBehaviour
 		{
             if (hit.collider.name.Contains("Plank"))
                 return;
-			GameObject prefab = Instantiate(prefabMagnet, hit.point, Quaternion.Euler(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z));
+			Instantiate(prefabMagnet, hit.point, Quaternion.Euler(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z));
 		}
 	}
 }
