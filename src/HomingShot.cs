@@ -26,7 +26,7 @@ public class HomingShot : MonoBehaviour
     public void sendBack(Vector3 senderPos)
     {
         sentBack = true; 
-        gameObject.layer = 12;
+        gameObject.layer = LayerMask.NameToLayer("Player");
         transform.rotation = Camera.main.transform.rotation;
         speed *= 8;
     }
