@@ -7,7 +7,7 @@ public class StartPos : MonoBehaviour
     public GameObject playerAtStart;
     [SerializeField]
     private GameObject playerPrefab;
-    // Start is called before the first frame update
+    // Awake runs at scene load, before any Start
     void Awake()
     {
         player = FindObjectOfType<PlayerManager>();
